@@ -54,6 +54,13 @@ namespace wiztypes
         /// </summary>
         public const int CFGDAT_SCL_WHITE = -1;
         
+        // Rule item record header: which list item wrote the record, its UI type, condition and
+        // category. WDBID_Hdr_strRecordID is the same id as WDBID.HEADER_ID.
+        public const WDBID WDBID_Hdr_strRecordID = (WDBID)0x00010101;
+        public const WDBID WDBID_Hdr_iRecordUI = (WDBID)0x00020102;
+        public const WDBID WDBID_Hdr_iCond = (WDBID)0x00020103;
+        public const WDBID WDBID_Hdr_iCategory = (WDBID)0x00020104;
+
         // Коды возврата валидации и нормализации данных
         public const int VALID_OK = 0;
         /// <summary>
@@ -75,5 +82,27 @@ namespace wiztypes
         // Валидация числовых данных, хранящихся в формате ulong (64 бита)
         [DllImport("ValiDat.dll", ExactSpelling = true)]
         public static extern uint ReadRecQWORD([In][MarshalAs(UnmanagedType.Interface)]object Rec, WDBID Prop, out ulong uVal);
+    }
+
+    /// <summary>
+    /// Properties of the main rule record: the action sub-record and the collections of condition
+    /// and exception records.
+    /// </summary>
+    public class wizMainRecord
+    {
+        public const int wizMAIN_DBACTION = 0x00100201;
+        public const int wizMAIN_DBCONDITION = 0x00110202;
+        public const int wizMAIN_DBEXCEPTION = 0x00110203;
+    }
+
+    /// <summary>
+    /// Properties of the action record: the action flag, its operation (WDBOperationType) and its
+    /// SCL level (the value that is set, added or taken away).
+    /// </summary>
+    public class wizRecdef
+    {
+        public const int wizACTRECDEF_ACTION = 0x00030301;
+        public const int wizACTRECDEF_OPERATION = 0x00020302;
+        public const int wizACTRECDEF_SCL = 0x00020303;
     }
 }

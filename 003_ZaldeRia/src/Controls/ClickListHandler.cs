@@ -18,6 +18,14 @@ namespace ZaldeRia.Controls
 		private int m_lastselectedindex;
 
 		/// <summary>
+		/// Makes a handler and installs it on the listbox, one fixed height for every item.
+		/// </summary>
+		public ClickListHandler(ListBox lb)
+		{
+			Install(lb, true);
+		}
+
+		/// <summary>
 		/// Install the handler on a listbox.
 		/// </summary>
 		public void Install(ListBox lb, bool bfixed)
