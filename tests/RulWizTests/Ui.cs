@@ -165,6 +165,21 @@ namespace RulWizTests
 			tb.Text = text;
 		}
 
+		/// <summary>
+		/// A click as the window system sends it, so that what the click does runs inside the
+		/// message loop's own dispatch, as a user's click would.
+		/// </summary>
+		public static void PostClick(Control c)
+		{
+			Type xplatui = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+			Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+			MethodInfo post = xplatui.GetMethod("PostMessage", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public,
+				null, new Type[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
+			// WM_LBUTTONDOWN then WM_LBUTTONUP at (5, 5).
+			post.Invoke(null, new object[] { c.Handle, Enum.ToObject(msg, 0x0201), (IntPtr)1, (IntPtr)0x00050005 });
+			post.Invoke(null, new object[] { c.Handle, Enum.ToObject(msg, 0x0202), IntPtr.Zero, (IntPtr)0x00050005 });
+		}
+
 		#region Click lists
 		public static int Row(ListBox lb, string text)
 		{
