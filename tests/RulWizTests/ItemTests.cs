@@ -156,16 +156,19 @@ namespace RulWizTests
 			Assert.Equal(3, Records(ReadRule(path), wizMainRecord.wizMAIN_DBCONDITION).Count);
 
 			// Opened again, each item's dialog lists its header rules with their words.
-			string[] standard = null, custom = null;
+			string[] standard = null, custom = null, from = null;
 			RulWizCom.IRulWizCom wizard = new RulWizCom.RulWizCom();
 			Assert.False(Ui.Drive(() => wizard.ShowWizardFile(path),
 				Ui.On<MainForm>("open standard", f => Ui.Key(f, "StepLB", "Standard header(s) contain", Keys.Enter)),
+				Ui.On<HeaderListWordsForm>("open a rule's words", f => Ui.Key(f, "HeadersLB", "FROM", Keys.Enter)),
+				Ui.On<AddWordsForm>("the rule's words", f => { from = Ui.Rows(Ui.Ctl<ListBox>(f, "WordsList")); Ui.Click(f, "CancelBtn"); }),
 				Ui.On<HeaderListWordsForm>("read", f => { standard = Ui.Rows(Ui.Ctl<ListBox>(f, "HeadersLB")); Ui.Click(f, "CancelBtn"); }),
 				Ui.On<MainForm>("open custom", f => Ui.Key(f, "StepLB", "Custom header(s) contain", Keys.Enter)),
 				Ui.On<HeaderListWordsForm>("read", f => { custom = Ui.Rows(Ui.Ctl<ListBox>(f, "HeadersLB")); Ui.Click(f, "CancelBtn"); }),
 				Ui.On<MainForm>("cancel", f => Ui.Click(f, "CancelBtn"))));
 			Assert.Equal(new[] { "FROM contains boss", "TO contains you OR me" }, standard);
 			Assert.Equal(new[] { "X-LIST contains digest" }, custom);
+			Assert.Equal(new[] { "boss" }, from);
 		}
 
 		[Fact]

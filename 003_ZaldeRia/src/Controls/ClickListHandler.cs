@@ -15,7 +15,7 @@ namespace ZaldeRia.Controls
 		#region Listview management--------------------------------------------
 
 		ListBox m_lb;
-		private int m_lastselectedindex;
+		private int m_lastselectedindex = -1;
 
 		/// <summary>
 		/// Makes a handler and installs it on the listbox, one fixed height for every item.
