@@ -37,7 +37,7 @@ namespace RulWizTests
 			RulWizCom.IRulWizCom wizard = new RulWizCom.RulWizCom();
 			string[][] shown = new string[1][];
 			Assert.False(Ui.Drive(() => wizard.ShowWizardFile(path),
-				ReadDescription(shown), Ui.On<MainForm>("cancel", f => Ui.Click(f, "CancelBtn"))));
+				ReadDescription(shown), Cancel<MainForm>()));
 			return shown[0];
 		}
 
@@ -165,7 +165,7 @@ namespace RulWizTests
 				Ui.On<HeaderListWordsForm>("read", f => { standard = Ui.Rows(Ui.Ctl<ListBox>(f, "HeadersLB")); Ui.Click(f, "CancelBtn"); }),
 				Ui.On<MainForm>("open custom", f => Ui.Key(f, "StepLB", "Custom header(s) contain", Keys.Enter)),
 				Ui.On<HeaderListWordsForm>("read", f => { custom = Ui.Rows(Ui.Ctl<ListBox>(f, "HeadersLB")); Ui.Click(f, "CancelBtn"); }),
-				Ui.On<MainForm>("cancel", f => Ui.Click(f, "CancelBtn"))));
+				Cancel<MainForm>()));
 			Assert.Equal(new[] { "FROM contains boss", "TO contains you OR me" }, standard);
 			Assert.Equal(new[] { "X-LIST contains digest" }, custom);
 			Assert.Equal(new[] { "boss" }, from);

@@ -49,6 +49,11 @@ namespace RulWizTests
 			return Ui.On<MainForm>("finish", f => Ui.Click(f, "FinishBtn"));
 		}
 
+		internal static Step Cancel<TForm>() where TForm : Form
+		{
+			return Ui.On<TForm>("cancel " + typeof(TForm).Name, f => Ui.Click(f, "CancelBtn"));
+		}
+
 		internal static Step ReadDescription(string[][] into)
 		{
 			return Ui.On<MainForm>("read the description", f => into[0] = Ui.Rows(Ui.Ctl<ListBox>(f, "RuleLB")));
@@ -61,7 +66,7 @@ namespace RulWizTests
 			RulWizCom.IRulWizCom wizard = new RulWizCom.RulWizCom();
 
 			Assert.False(Ui.Drive(() => wizard.ShowWizardFile(path),
-				Ui.On<MainForm>("cancel", f => Ui.Click(f, "CancelBtn"))));
+				Cancel<MainForm>()));
 			Assert.False(File.Exists(path));
 
 			Assert.True(Ui.Drive(() => wizard.ShowWizardFile(path),

@@ -15,11 +15,6 @@ namespace RulWizTests
 	/// </summary>
 	public class WizardTests
 	{
-		private static Step Cancel<TForm>() where TForm : Form
-		{
-			return Ui.On<TForm>("cancel " + typeof(TForm).Name, f => Ui.Click(f, "CancelBtn"));
-		}
-
 		[Fact]
 		public void HostRecordIsFilledInPlaceOnlyOnFinish()
 		{
