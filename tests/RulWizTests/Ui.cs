@@ -169,15 +169,16 @@ namespace RulWizTests
 		/// A click as the window system sends it, so that what the click does runs inside the
 		/// message loop's own dispatch, as a user's click would.
 		/// </summary>
-		public static void PostClick(Control c)
+		public static void PostClick(Control c, int x = 5, int y = 5)
 		{
+			IntPtr point = (IntPtr)((y << 16) | x);
 			Type xplatui = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
 			Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
 			MethodInfo post = xplatui.GetMethod("PostMessage", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public,
 				null, new Type[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
-			// WM_LBUTTONDOWN then WM_LBUTTONUP at (5, 5).
-			post.Invoke(null, new object[] { c.Handle, Enum.ToObject(msg, 0x0201), (IntPtr)1, (IntPtr)0x00050005 });
-			post.Invoke(null, new object[] { c.Handle, Enum.ToObject(msg, 0x0202), IntPtr.Zero, (IntPtr)0x00050005 });
+			// WM_LBUTTONDOWN then WM_LBUTTONUP at (x, y).
+			post.Invoke(null, new object[] { c.Handle, Enum.ToObject(msg, 0x0201), (IntPtr)1, point });
+			post.Invoke(null, new object[] { c.Handle, Enum.ToObject(msg, 0x0202), IntPtr.Zero, point });
 		}
 
 		#region Click lists

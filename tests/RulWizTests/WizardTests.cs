@@ -10,8 +10,8 @@ using static RulWizTests.WizardFileTests;
 namespace RulWizTests
 {
 	/// <summary>
-	/// A host's own record (job 3), the set-up prompts (job 14), the input checks (job 13) and
-	/// the error box (job 16).
+	/// A host's own record (job 3), the set-up prompts (job 14), the input checks (job 13), the
+	/// first click on step 3 (job 15) and the error box (job 16).
 	/// </summary>
 	public class WizardTests
 	{
@@ -143,6 +143,30 @@ namespace RulWizTests
 				"Second value must be greater than the first value.",
 				"Second value must be greater than the first value."
 			}, Ui.Messages);
+		}
+
+		[Fact]
+		public void TheFirstClickOnStepThreeChecksItsRadio()
+		{
+			RulWizCom.IRulWizCom wizard = new RulWizCom.RulWizCom();
+			bool bchecked = false;
+			Assert.False(Ui.Drive(() => wizard.ShowWizardFile(NewPath()),
+				Next(), Next(),
+				Ui.On<MainForm>("one click on Whitelist", f =>
+				{
+					ListBox lb = Ui.Ctl<ListBox>(f, "StepLB");
+					lb.Update();
+					System.Drawing.Rectangle r = lb.GetItemRectangle(Ui.Row(lb, "Whitelist"));
+					// The middle of the row's check box.
+					Ui.PostClick(lb, r.Left + 10, r.Top + 8);
+				}),
+				Ui.On<MainForm>("read Whitelist", f =>
+				{
+					ListBox lb = Ui.Ctl<ListBox>(f, "StepLB");
+					bchecked = ((ZaldeRia.Controls.ClickListItem)lb.Items[Ui.Row(lb, "Whitelist")]).Checked;
+				}),
+				Cancel<MainForm>()));
+			Assert.True(bchecked);
 		}
 
 		[Fact]

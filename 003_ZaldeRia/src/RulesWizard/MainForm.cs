@@ -140,6 +140,7 @@ namespace ZaldeRia.RulesWizard
 			// 
 			this.StepLB.Location = new System.Drawing.Point(12, 36);
 			this.StepLB.Name = "StepLB";
+			this.StepLB.ScrollAlwaysVisible = true;
 			this.StepLB.Size = new System.Drawing.Size(496, 200);
 			this.StepLB.TabIndex = 1;
 			// 
