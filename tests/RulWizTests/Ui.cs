@@ -135,7 +135,7 @@ namespace RulWizTests
 				Do = f =>
 				{
 					Messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-					Ctl<Button>(f, button).PerformClick();
+					Click(f, button);
 				}
 			};
 		}
