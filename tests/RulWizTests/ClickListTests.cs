@@ -18,6 +18,7 @@ namespace RulWizTests
 		private class Data : ClickListItemData
 		{
 			public int Shown;
+			public int ImageClicks;
 			public bool SetsUp;
 
 			public Data(string sform, bool bsetsup = false) : base(sform)
@@ -30,6 +31,11 @@ namespace RulWizTests
 				Shown++;
 				if (SetsUp)
 					Initialized = true;
+			}
+
+			public override void OnImageClick(bool bcontext)
+			{
+				ImageClicks++;
 			}
 		}
 
@@ -72,6 +78,7 @@ namespace RulWizTests
 
 		private static bool OnCheckBox(ClickListItem cli, int x, int y) { return cli.HitTestCheckBox(x, y); }
 		private static bool OnLink(ClickListItem cli, int x, int y) { return cli.HitTestLink(x, y); }
+		private static bool OnImage(ClickListItem cli, int x, int y) { return cli.HitTestImage(x, y); }
 
 		[Fact]
 		public void MouseTogglesCheckBoxesChecksRadiosAndOpensLinks()
@@ -106,6 +113,18 @@ namespace RulWizTests
 				Ui.Mouse(lb, 4, OnLink);
 				Assert.Equal(1, linkdata.Shown);
 				Assert.True(link.Checked);
+
+				// A check box beside a clickable image: a click on the box toggles it, one on the
+				// image is the image's.
+				Data imagedata = new Data("With an image");
+				ClickListItem image = Item(h, imagedata, ClickListItemFlags.CheckBox | ClickListItemFlags.ClickableImage);
+				image.Img = new System.Drawing.Bitmap(32, 32);
+				Ui.Mouse(lb, 5, OnCheckBox);
+				Assert.True(image.Checked);
+				Assert.Equal(0, imagedata.ImageClicks);
+				Ui.Mouse(lb, 5, OnImage);
+				Assert.Equal(1, imagedata.ImageClicks);
+				Assert.True(image.Checked);
 			});
 		}
 

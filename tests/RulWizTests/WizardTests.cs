@@ -27,6 +27,8 @@ namespace RulWizTests
 			IWDBRec action = (IWDBRec)rule.get_PropDat((WDBID)wizMainRecord.wizMAIN_DBACTION);
 			Assert.Equal((int)WDBOperationType.WDB_OP_SET, action.get_PropDat((WDBID)wizRecdef.wizACTRECDEF_OPERATION));
 			Assert.Equal(wdbdefs.CFGDAT_SCL_BLACK, action.get_PropDat((WDBID)wizRecdef.wizACTRECDEF_SCL));
+			// A new rule's action record carries the action flag.
+			Assert.Equal(true, action.get_PropDat((WDBID)wizRecdef.wizACTRECDEF_ACTION));
 
 			// Over a window of the host's, edited and cancelled: the record stays as it was.
 			Assert.False(Ui.Drive(() =>

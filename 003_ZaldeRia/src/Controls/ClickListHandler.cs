@@ -103,10 +103,9 @@ namespace ZaldeRia.Controls
 		/// </summary>
 		public void ForceUpdate()
 		{
-			// The Graphics is not disposed here.
-			Graphics g = m_lb.CreateGraphics();
-			foreach (ClickListItem cli in m_lb.Items)
-				cli.CalculateTextFormat(g, true);
+			using (Graphics g = m_lb.CreateGraphics())
+				foreach (ClickListItem cli in m_lb.Items)
+					cli.CalculateTextFormat(g, true);
 			Update();
 		}
 

@@ -84,6 +84,8 @@ namespace ZaldeRia.Controls
             // old one at the new place.
             if(m_backbuffer == null || m_fullbounds.Width != bounds.Width || m_fullbounds.Height != bounds.Height)
             {
+                if(m_backbuffer != null)
+                    m_backbuffer.Dispose();
                 m_backbuffer = new Bitmap(bounds.Width, bounds.Height, g);
                 m_modified = true;
             }
@@ -199,8 +201,8 @@ namespace ZaldeRia.Controls
                 // A one-pixel line on the last row, fading from ControlDark to the window colour.
                 // MeasureHeight adds 3 px to make room for it.
                 Rectangle sepbounds = new Rectangle(m_bounds.Left, m_bounds.Bottom - 1, m_bounds.Width, 1);
-                LinearGradientBrush lgbSep = new LinearGradientBrush(sepbounds, SystemColors.ControlDark, SystemColors.Window, LinearGradientMode.Horizontal);
-                g.FillRectangle(lgbSep, sepbounds);
+                using(LinearGradientBrush lgbSep = new LinearGradientBrush(sepbounds, SystemColors.ControlDark, SystemColors.Window, LinearGradientMode.Horizontal))
+                    g.FillRectangle(lgbSep, sepbounds);
             }
 
             if(IsFlagSet(ClickListItemFlags.CheckBox))
@@ -270,7 +272,9 @@ namespace ZaldeRia.Controls
                 bounds.Inflate(2, 1);
                 bounds.Width -= 1;
                 bounds.Height -= 1;
-                g.DrawRectangle(new Pen(new HatchBrush(HatchStyle.Percent50, SystemColors.WindowText, Color.FromArgb(0, 0, 0, 0)), 1), bounds);
+                using(HatchBrush hb = new HatchBrush(HatchStyle.Percent50, SystemColors.WindowText, Color.FromArgb(0, 0, 0, 0)))
+                using(Pen pen = new Pen(hb, 1))
+                    g.DrawRectangle(pen, bounds);
             }
 
             //We need to figure out a decent place to start, since the first section might not have any text
@@ -309,7 +313,7 @@ namespace ZaldeRia.Controls
 
                 if(TrimTextParts[x] != string.Empty)
                 {
-                    g.Clip = new Region(m_textbounds[x]);
+                    g.SetClip(m_textbounds[x]);
                     Font f = x == 1 ? m_ufnt : m_tfnt;
                     Brush cbrush = SystemBrushes.WindowText;
                     if(m_selected && IsFlagSet(ClickListItemFlags.FullRowSelect))
@@ -322,6 +326,7 @@ namespace ZaldeRia.Controls
             }
             
             g.Clip = clip;
+            clip.Dispose();
         }
         public virtual int MeasureHeight(Graphics g)
         {
@@ -440,7 +445,8 @@ namespace ZaldeRia.Controls
             if(!WantImageClicks)
                 return false;
 
-            Rectangle bounds = new Rectangle(m_bounds.Left + m_indent + 1, m_bounds.Top + 1, m_image.Width, 16);
+            // Where DrawToBackBuffer draws the image: after the checkbox slot, at its scaled width.
+            Rectangle bounds = new Rectangle(m_bounds.Left + CheckBoxWidth + m_indent + 1, m_bounds.Top + 1, ImageWidth, 16);
             bounds.Y += m_fullbounds.Y;
 
             return bounds.Contains(x + m_xmargin, y);

@@ -153,7 +153,7 @@ namespace ZaldeRia.RulesWizard
 			m_dbcond = (IWDBCollection)DBMain.get_PropDat((WDBID)wizMainRecord.wizMAIN_DBCONDITION);
 			m_dbexce = (IWDBCollection)DBMain.get_PropDat((WDBID)wizMainRecord.wizMAIN_DBEXCEPTION);
 
-			if(dbrec == null)
+			if(bnewrule)
 				DBAction.set_PropDat((WDBID)wizRecdef.wizACTRECDEF_ACTION,true);
 		}
 
