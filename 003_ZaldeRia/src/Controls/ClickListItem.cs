@@ -520,6 +520,7 @@ namespace ZaldeRia.Controls
                     for(int x = 0; x < rgns.Length; x++)
                     {
                         m_textbounds[x] = Rectangle.Round(rgns[x].GetBounds(newg));
+                        rgns[x].Dispose();
                     }
                 }
             }
@@ -529,6 +530,7 @@ namespace ZaldeRia.Controls
                 for(int x = 0; x < rgns.Length; x++)
                 {
                     m_textbounds[x] = Rectangle.Round(rgns[x].GetBounds(g));
+                    rgns[x].Dispose();
                 }
             }
         }
