@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using NetLimits=System.Net.IPAddress;
+using System.Net;
 
 namespace ZaldeRia.RulesWizard
 {
@@ -278,8 +278,8 @@ namespace ZaldeRia.RulesWizard
 
 	internal class AddressEntry
 	{
-		NetLimits m_ip = null;
-		NetLimits m_subnet = null;
+		IPAddress m_ip = null;
+		IPAddress m_subnet = null;
 		string m_displayphrase = string.Empty;
 
 		public AddressEntry(ulong ipsubcomp)
@@ -292,7 +292,7 @@ namespace ZaldeRia.RulesWizard
 				parts[i] = (uint)(ipsubcomp & (uint)0xFF);
 				ipsubcomp >>= 8;
 			}
-			m_ip = NetLimits.Parse(string.Format("{0}.{1}.{2}.{3}", parts[0], parts[1], parts[2], parts[3]));
+			m_ip = IPAddress.Parse(string.Format("{0}.{1}.{2}.{3}", parts[0], parts[1], parts[2], parts[3]));
 			
 			for (int i = 3; i >= 0; i--)
 			{
@@ -300,12 +300,12 @@ namespace ZaldeRia.RulesWizard
 				parts[i] = (uint)(ipsubcomp & (uint)0xFF);
 				ipsubcomp >>= 8;
 			}
-			m_subnet = NetLimits.Parse(string.Format("{0}.{1}.{2}.{3}", parts[0], parts[1], parts[2], parts[3]));
+			m_subnet = IPAddress.Parse(string.Format("{0}.{1}.{2}.{3}", parts[0], parts[1], parts[2], parts[3]));
 			
 			m_displayphrase = string.Format("{0}/{1}", m_ip.ToString(), m_subnet.ToString());
 		}
 
-		public AddressEntry(NetLimits ip, NetLimits subnet)
+		public AddressEntry(IPAddress ip, IPAddress subnet)
 		{
 			m_ip = ip;
 			m_subnet = subnet;
@@ -347,8 +347,8 @@ namespace ZaldeRia.RulesWizard
 			}
 		}
 
-		public NetLimits IP { get { return m_ip; } }
-		public NetLimits Subnet { get { return m_subnet; } }
+		public IPAddress IP { get { return m_ip; } }
+		public IPAddress Subnet { get { return m_subnet; } }
 		public override string ToString()
 		{
 			return m_displayphrase;
