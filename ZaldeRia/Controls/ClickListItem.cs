@@ -154,16 +154,16 @@ namespace ZaldeRia.Controls
             g.PixelOffsetMode = PixelOffsetMode.HighQuality;
             g.SmoothingMode = SmoothingMode.AntiAlias;
             Rectangle bounds;
-            Rectangle m_cldrawbounds = m_bounds;
+            Rectangle cldrawbounds = m_bounds;
 
             if(m_selected)
             {
-                m_cldrawbounds.Y += 1;
-                m_cldrawbounds.Height -= 2;
+                cldrawbounds.Y += 1;
+                cldrawbounds.Height -= 2;
                 // The selection area starts after the indent, the checkbox slot and the image
                 // slot.
-                m_cldrawbounds.X += Indentation + CheckBoxWidth + ImageWidth + 1;
-                m_cldrawbounds.Width -= Indentation + CheckBoxWidth + ImageWidth + 1;
+                cldrawbounds.X += Indentation + CheckBoxWidth + ImageWidth + 1;
+                cldrawbounds.Width -= Indentation + CheckBoxWidth + ImageWidth + 1;
 
                 // Shrinks the highlight to the width of the non-empty sections plus 6 px, but
                 // never beyond the space available. For example, sections 40 and 30 px wide give
@@ -178,9 +178,9 @@ namespace ZaldeRia.Controls
                 if(numtxtwidth > 0)
                 {
                     numtxtwidth += 6;
-                    if(numtxtwidth < m_cldrawbounds.Width)
+                    if(numtxtwidth < cldrawbounds.Width)
                     {
-                        m_cldrawbounds.Width = numtxtwidth;
+                        cldrawbounds.Width = numtxtwidth;
                     }
                 }
             }
@@ -191,7 +191,7 @@ namespace ZaldeRia.Controls
             //draw the highlight/selection
             if(m_selected && IsFlagSet(ClickListItemFlags.FullRowSelect))
             {
-                bounds = m_cldrawbounds;
+                bounds = cldrawbounds;
                 g.FillRectangle(SystemBrushes.Highlight, bounds);
             }
 

@@ -9,8 +9,8 @@ namespace ZaldeRia.RulesWizard
 	public class AddIPsForm : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.Button AddBtn;
-		private System.Windows.Forms.Label WordsEditLabel;
-		private System.Windows.Forms.Label WordsListLabel;
+		private System.Windows.Forms.Label IPEditLabel;
+		private System.Windows.Forms.Label AddressListLabel;
 		private System.Windows.Forms.Button RemoveBtn;
 		private System.Windows.Forms.Button CancelBtn;
 		private System.Windows.Forms.Button OKBtn;
@@ -50,8 +50,8 @@ namespace ZaldeRia.RulesWizard
 		{
 			AddressList = new System.Windows.Forms.ListBox();
 			this.AddBtn = new System.Windows.Forms.Button();
-			this.WordsEditLabel = new System.Windows.Forms.Label();
-			this.WordsListLabel = new System.Windows.Forms.Label();
+			this.IPEditLabel = new System.Windows.Forms.Label();
+			this.AddressListLabel = new System.Windows.Forms.Label();
 			this.RemoveBtn = new System.Windows.Forms.Button();
 			this.CancelBtn = new System.Windows.Forms.Button();
 			this.OKBtn = new System.Windows.Forms.Button();
@@ -77,21 +77,21 @@ namespace ZaldeRia.RulesWizard
 			this.AddBtn.Text = "&Add";
 			this.AddBtn.Click += new System.EventHandler(this.AddBtn_Click);
 			//
-			// WordsEditLabel
+			// IPEditLabel
 			//
-			this.WordsEditLabel.Location = new System.Drawing.Point(16, 16);
-			this.WordsEditLabel.Name = "WordsEditLabel";
-			this.WordsEditLabel.Size = new System.Drawing.Size(280, 14);
-			this.WordsEditLabel.TabIndex = 0;
-			this.WordsEditLabel.Text = "Specify IP and Subnet:";
+			this.IPEditLabel.Location = new System.Drawing.Point(16, 16);
+			this.IPEditLabel.Name = "IPEditLabel";
+			this.IPEditLabel.Size = new System.Drawing.Size(280, 14);
+			this.IPEditLabel.TabIndex = 0;
+			this.IPEditLabel.Text = "Specify IP and Subnet:";
 			//
-			// WordsListLabel
+			// AddressListLabel
 			//
-			this.WordsListLabel.Location = new System.Drawing.Point(16, 56);
-			this.WordsListLabel.Name = "WordsListLabel";
-			this.WordsListLabel.Size = new System.Drawing.Size(280, 14);
-			this.WordsListLabel.TabIndex = 4;
-			this.WordsListLabel.Text = "Search &list:";
+			this.AddressListLabel.Location = new System.Drawing.Point(16, 56);
+			this.AddressListLabel.Name = "AddressListLabel";
+			this.AddressListLabel.Size = new System.Drawing.Size(280, 14);
+			this.AddressListLabel.TabIndex = 4;
+			this.AddressListLabel.Text = "Search &list:";
 			//
 			// RemoveBtn
 			//
@@ -148,9 +148,9 @@ namespace ZaldeRia.RulesWizard
 			this.Controls.Add(this.SubnetEdit);
 			this.Controls.Add(this.AddressList);
 			this.Controls.Add(this.AddBtn);
-			this.Controls.Add(this.WordsEditLabel);
+			this.Controls.Add(this.IPEditLabel);
 			this.Controls.Add(this.IPEdit);
-			this.Controls.Add(this.WordsListLabel);
+			this.Controls.Add(this.AddressListLabel);
 			this.Controls.Add(this.RemoveBtn);
 			this.Controls.Add(this.CancelBtn);
 			this.Controls.Add(this.OKBtn);

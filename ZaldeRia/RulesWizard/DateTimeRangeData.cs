@@ -63,34 +63,34 @@ namespace ZaldeRia.RulesWizard
 		{
 			// A fixed day/month/year format with quoted separators, so the text does not depend on
 			// culture.
-			string srgx = @"dd'/'MM'/'yyyy HH':'mm':'ss";
+			string sformat = @"dd'/'MM'/'yyyy HH':'mm':'ss";
 
 			switch(m_condtype)
 			{
 				case WDBCondType.WDB_COND_MATCHES_PRIOR:
 				  
-					return String.Format(@"before {0}",DateTime1.ToString(srgx));
+					return String.Format(@"before {0}",DateTime1.ToString(sformat));
 
 				case WDBCondType.WDB_COND_MATCHES_FOLLOWING:
 
-					return String.Format(@"after {0}",DateTime1.ToString(srgx));
+					return String.Format(@"after {0}",DateTime1.ToString(sformat));
 
 				case WDBCondType.WDB_COND_MATCHES_ON:
 
-					return String.Format(@"on {0}",DateTime1.ToString(srgx));
+					return String.Format(@"on {0}",DateTime1.ToString(sformat));
 
 				case WDBCondType.WDB_COND_MATCHES_NO_PAST:
 
-					return String.Format(@"on or before {0}",DateTime1.ToString(srgx));
+					return String.Format(@"on or before {0}",DateTime1.ToString(sformat));
 				
 				case WDBCondType.WDB_COND_MATCHES_NO_FUTURE:
 
-					return String.Format(@"on or after {0}",DateTime1.ToString(srgx));
+					return String.Format(@"on or after {0}",DateTime1.ToString(sformat));
 				
 				case WDBCondType.WDB_COND_IN_RANGE:
 
-					return String.Format(@"in the range from {0} to {1}",DateTime1.ToString(srgx),
-						DateTime2.ToString(srgx));
+					return String.Format(@"in the range from {0} to {1}",DateTime1.ToString(sformat),
+						DateTime2.ToString(sformat));
 			}
 
 			// Other CondType values fall back to the type name.

@@ -9,7 +9,7 @@ using wiztypes;
 
 namespace ZaldeRia.RulesWizard
 {
-	// FILENAME      :	StringArrayForm.cs
+	// FILENAME      :	StringValueForm.cs
 	// DESCRIPTION   :	Implements the StringValueForm, which performs data 
 	//					input validations.
 
