@@ -47,7 +47,7 @@ namespace RulWizCom
                 r = new WDBRec();
                 r.SetType(WDBID.REK_RulMan_Rule);
                 // Sets the rule's class property to true for a new rule built from scratch.
-                r.set_PropDat(WDBID.REK_RulMan_Rule_Class, ((object)true));
+                r.set_PropDat(WDBID.REK_RulMan_Rule_Class, true);
                 bnewrule = true;
             }
             if (MainForm.Run(null, r, bnewrule))

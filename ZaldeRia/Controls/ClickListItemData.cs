@@ -133,7 +133,7 @@ namespace ZaldeRia.Controls
 		/// <summary>
 		/// Unset parts are null, which string.Join treats as empty.
 		/// </summary>
-		public string FullText { get { return string.Join(string.Empty, (string[])m_textparts); } }
+		public string FullText { get { return string.Join(string.Empty, m_textparts); } }
 		public override string ToString()
 		{
 			return FullText;

@@ -25,12 +25,12 @@ namespace ZaldeRia.Controls
 
 		public static bool MsgBoxQuestion(string stext)
 		{
-			return MessageBox.Show(stext, s_caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes ? true : false;
+			return MessageBox.Show(stext, s_caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
 		}
 
 		public static bool MsgBoxQuestionWarning(string stext)
 		{
-			return MessageBox.Show(stext, s_caption, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes ? true : false;
+			return MessageBox.Show(stext, s_caption, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes;
 		}
 
 		/// <summary>
@@ -119,7 +119,7 @@ namespace ZaldeRia.Controls
 		private void tb_TextChanged(object sender, EventArgs e)
 		{
 			// The colour changes only when validity flips, or on the first call.
-			bool bwasok = m_ipaddr != null ? true : false;
+			bool bwasok = m_ipaddr != null;
 			bool brefresh = false;
 
 			if(Parse() == false)

@@ -289,7 +289,7 @@ namespace ZaldeRia.RulesWizard
 			for (int i = 3; i >= 0; i--)
 			{
 				// the lowest 1 byte of ipsubcomp
-				parts[i] = (uint)(ipsubcomp & (uint)0xFF);
+				parts[i] = (uint)(ipsubcomp & 0xFF);
 				ipsubcomp >>= 8;
 			}
 			m_ip = IPAddress.Parse(string.Format("{0}.{1}.{2}.{3}", parts[0], parts[1], parts[2], parts[3]));
@@ -297,7 +297,7 @@ namespace ZaldeRia.RulesWizard
 			for (int i = 3; i >= 0; i--)
 			{
 				// the lowest 1 byte of ipsubcomp
-				parts[i] = (uint)(ipsubcomp & (uint)0xFF);
+				parts[i] = (uint)(ipsubcomp & 0xFF);
 				ipsubcomp >>= 8;
 			}
 			m_subnet = IPAddress.Parse(string.Format("{0}.{1}.{2}.{3}", parts[0], parts[1], parts[2], parts[3]));
@@ -335,13 +335,13 @@ namespace ZaldeRia.RulesWizard
 				for (int i = 0; i < 4; i++)
 				{
 					ipsubcomp <<= 8;
-					ipsubcomp |= (uint)(parts[i] & (uint)0xFF);
+					ipsubcomp |= parts[i];
 				}
 				parts = IP.GetAddressBytes();
 				for (int i = 0; i < 4; i++)
 				{
 					ipsubcomp <<= 8;
-					ipsubcomp |= (uint)(parts[i] & (uint)0xFF);
+					ipsubcomp |= parts[i];
 				}
 				return ipsubcomp;
 			}

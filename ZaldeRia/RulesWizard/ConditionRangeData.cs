@@ -110,20 +110,20 @@ namespace ZaldeRia.RulesWizard
 		{
 			set
 			{
-				UInt64 m_dbval = (ulong)value;
+				UInt64 dbval = value;
 				// The low half must be read before the shift discards it.
-				MulValue1 = (int)(m_dbval&0xFFFFFFFF);
-				m_dbval >>= 32;
-				MulValue2 = (int)(m_dbval&0xFFFFFFFF);
+				MulValue1 = (int)(dbval&0xFFFFFFFF);
+				dbval >>= 32;
+				MulValue2 = (int)(dbval&0xFFFFFFFF);
 			}
 			get
 			{
-				UInt64 m_dbval = 0;
+				UInt64 dbval = 0;
 				// The high half goes in first, so the shift moves it above the low half.
-				m_dbval |= (UInt32)MulValue2;
-				m_dbval <<= 32;
-				m_dbval |= (UInt32)MulValue1;
-  				return m_dbval;
+				dbval |= (UInt32)MulValue2;
+				dbval <<= 32;
+				dbval |= (UInt32)MulValue1;
+  				return dbval;
 			}
 		}
 	}

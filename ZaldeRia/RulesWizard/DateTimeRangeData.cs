@@ -137,11 +137,11 @@ namespace ZaldeRia.RulesWizard
 			{
 				UInt64 val = value;
 
-				DateTime1 = tt2dt((UInt32) (val & (UInt64)UInt32.MaxValue));
+				DateTime1 = tt2dt((UInt32) (val & UInt32.MaxValue));
 
 				val >>= 32;
 
-				DateTime2 = tt2dt((UInt32) (val & (UInt64)UInt32.MaxValue));
+				DateTime2 = tt2dt((UInt32) (val & UInt32.MaxValue));
 			}
 		}
 	}

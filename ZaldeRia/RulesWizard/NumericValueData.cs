@@ -62,14 +62,11 @@ namespace ZaldeRia.RulesWizard
 		{
 			set
 			{
-				UInt64 m_dbval = (ulong)value;
-				Value = (int)(m_dbval&0xFFFFFFFF);
+				Value = (int)(value&0xFFFFFFFF);
 			}
 			get
 			{
-				UInt64 m_dbval = 0;
-				m_dbval |= (UInt32)Value;
-  				return m_dbval;
+				return (UInt32)Value;
 			}
 		}
 	}
