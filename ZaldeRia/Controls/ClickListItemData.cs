@@ -122,7 +122,7 @@ namespace ZaldeRia.Controls
 			// The rewritten expression is returned even when invalid; the error is shown here, so
 			// callers only need to check bvalid.
 			bvalid = true;
-			if (iresult != 0)
+			if (iresult != wdbdefs.VALID_OK)
 			{
 				Controls.MsgBoxHlps.MsgBoxError(sberr.ToString());
 				bvalid = false;

@@ -371,11 +371,11 @@ namespace ZaldeRia.RulesWizard
 			NoPropCLID NOPROPCL = new NoPropCLID(@"Whitelist");
 			// Whitelist sets the level to -1 and Blacklist sets it to 999. Both values lie outside
 			// the 0–9 range the SCL items use.
-			NOPROPCL.CustomObj = new ActionData(WDBOperationType.WDB_OP_SET,-1);
+			NOPROPCL.CustomObj = new ActionData(WDBOperationType.WDB_OP_SET,wdbdefs.CFGDAT_SCL_WHITE);
 			Actions.Add(NOPROPCL);
 
 			NOPROPCL = new NoPropCLID(@"Blacklist");
-			NOPROPCL.CustomObj = new ActionData(WDBOperationType.WDB_OP_SET,999);
+			NOPROPCL.CustomObj = new ActionData(WDBOperationType.WDB_OP_SET,wdbdefs.CFGDAT_SCL_BLACK);
 			Actions.Add(NOPROPCL);
 
 			NumericValueCLID NVALUECL = new NumericValueCLID(@"Set Spam Confidence Level (SCL) to %%value%%");
