@@ -7,7 +7,7 @@ namespace RulWizTests
 {
 	/// <summary>
 	/// The click list: mouse and keyboard on check boxes, radio items and links; rows that can't
-	/// be selected are skipped (job 15).
+	/// be selected are skipped.
 	/// </summary>
 	public class ClickListTests
 	{

@@ -10,7 +10,7 @@ namespace RulWizTests
 {
 	/// <summary>
 	/// Each family of conditions, exceptions and actions: made in its dialog, saved with Finish,
-	/// and shown again, values and all, when the wizard opens the file again (jobs 4 to 12).
+	/// and shown again, values and all, when the wizard opens the file again.
 	/// </summary>
 	public class ItemTests
 	{

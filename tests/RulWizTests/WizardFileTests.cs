@@ -9,7 +9,7 @@ using ZaldeRia.RulesWizard;
 namespace RulWizTests
 {
 	/// <summary>
-	/// A host starts the wizard on a rule file (jobs 1 and 2).
+	/// A host starts the wizard on a rule file.
 	/// </summary>
 	public class WizardFileTests
 	{

@@ -10,8 +10,8 @@ using static RulWizTests.WizardFileTests;
 namespace RulWizTests
 {
 	/// <summary>
-	/// A host's own record (job 3), the set-up prompts (job 14), the input checks (job 13), the
-	/// first click on step 3 (job 15) and the error box (job 16).
+	/// A host's own record, the set-up prompts, the input checks, the first click on step 3 and
+	/// the error box.
 	/// </summary>
 	public class WizardTests
 	{
